@@ -1,0 +1,13 @@
+public enum BallColor
+{
+    blue,
+    brown,
+    green,
+    orange,
+    purple,
+    red,
+    yellow,
+    white,
+    black
+
+}

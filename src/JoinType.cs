@@ -1,0 +1,7 @@
+internal enum JoinType
+{
+    CreateRoom = 0,
+    JoinRoom = 1,
+    JoinRandomRoom = 2,
+    JoinOrCreateRoom = 3
+}
