@@ -1,0 +1,44 @@
+// Stand-in for the Google Mobile Ads interstitial: no network, a request loads at once and Show
+// prints one line.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public class InterstitialAd
+    {
+        private readonly string adUnitId;
+        private bool loaded;
+
+        public InterstitialAd(string adUnitId)
+        {
+            this.adUnitId = adUnitId;
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            loaded = true;
+        }
+
+        public bool IsLoaded()
+        {
+            return loaded;
+        }
+
+        public void Show()
+        {
+            Console.WriteLine("Interstitial ad shown (" + adUnitId + ")");
+            loaded = false;
+        }
+    }
+
+    public class AdRequest
+    {
+        public class Builder
+        {
+            public AdRequest Build()
+            {
+                return new AdRequest();
+            }
+        }
+    }
+}
