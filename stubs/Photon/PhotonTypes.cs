@@ -1,0 +1,68 @@
+// Stand-in for the Photon PUN client: its small types (targets, states, attribute, lobby and room options).
+using System;
+using System.Collections.Generic;
+
+public enum PhotonTargets
+{
+    All,
+    Others,
+    AllBuffered
+}
+
+public enum ClientState
+{
+    PeerCreated,
+    Connecting,
+    ConnectedToMaster,
+    JoinedLobby,
+    Joining,
+    Joined,
+    Disconnected
+}
+
+[AttributeUsage(AttributeTargets.Method)]
+public class PunRPC : Attribute
+{
+}
+
+public class TypedLobby
+{
+    public string Name;
+    public LobbyType Type;
+
+    public TypedLobby(string name, LobbyType type)
+    {
+        Name = name;
+        Type = type;
+    }
+}
+
+public class RoomOptions
+{
+    public byte MaxPlayers;
+    public bool PublishUserId;
+}
+
+public class Room
+{
+    internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
+    internal int masterId;
+
+    internal Room(string name, byte maxPlayers)
+    {
+        Name = name;
+        MaxPlayers = maxPlayers;
+    }
+
+    public string Name { get; }
+    public byte MaxPlayers { get; }
+    public int PlayerCount => players.Count;
+}
+
+public class PhotonStream
+{
+}
+
+public class PhotonMessageInfo
+{
+}
