@@ -88,7 +88,7 @@ public class Player : MonoBehaviour
         // Checking for wining: ///
         if (HasPlayerWon())
         {
-            SetInfoUIText_Global(PhotonNetwork.playerName + " won!");
+            SetInfoUIText_Global(PhotonPlayer.Find(GetComponent<PhotonView>().ownerId).NickName + " won!");
             Win();
             GM.EndGame();
         }

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Bank : MonoBehaviour
+{
+    public void AddCoins(int coins)
+    {
+        SavedData.SaveCoins(SavedData.GetCoins() + coins);
+    }
+}
