@@ -58,12 +58,6 @@ namespace UnityEngine
 
         public float startWidth { get; set; } = 1f;
 
-        public int positionCount
-        {
-            get { return positions.Length; }
-            set { System.Array.Resize(ref positions, value); }
-        }
-
         public void SetPosition(int index, Vector3 position)
         {
             positions[index] = position;

@@ -36,7 +36,6 @@ namespace UnityEngine
         internal static double now;
 
         public static event Action<string> SceneLoading;
-        public static event Action<string> SceneLoaded;
         public static event Action FrameStarted;
 
         public static string SceneName { get; private set; } = "";
@@ -187,18 +186,10 @@ namespace UnityEngine
         // Tests: everything goes, as before the first scene.
         public static void Clear()
         {
-            foreach (GameObject go in objects)
-                MarkDestroyed(go);
-            objects.Clear();
-            toAwake.Clear();
-            toDestroy.Clear();
-            coroutines.Clear();
-            repeats.Clear();
-            touching.Clear();
+            ClearScene();
             scenes.Clear();
             keys.Clear();
             nextKeys.Clear();
-            pendingScene = null;
             SceneName = "";
             Building = false;
             QuitRequested = false;
@@ -223,7 +214,8 @@ namespace UnityEngine
                 pendingScene = name;
         }
 
-        static void Switch(string name)
+        // The loaded scene's objects all go, with what waits on them.
+        static void ClearScene()
         {
             pendingScene = null;
             foreach (GameObject go in objects)
@@ -234,6 +226,11 @@ namespace UnityEngine
             coroutines.Clear();
             repeats.Clear();
             touching.Clear();
+        }
+
+        static void Switch(string name)
+        {
+            ClearScene();
             SceneName = name;
             Raise(SceneLoading, name);
             Building = true;
@@ -249,7 +246,6 @@ namespace UnityEngine
             toAwake.Clear();
             foreach (MonoBehaviour mb in awake)
                 Awake(mb);
-            Raise(SceneLoaded, name);
         }
 
         static void Raise(Action<string> handlers, string name)
@@ -360,15 +356,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine co in coroutines)
-            {
-                if (ReferenceEquals(co.owner, owner))
-                    co.done = true;
-            }
-        }
-
         // Runs the routine to its next yield: null waits a frame, WaitForSeconds waits game time.
         static void Advance(Coroutine co)
         {
@@ -408,15 +395,6 @@ namespace UnityEngine
         internal static void InvokeRepeating(MonoBehaviour owner, string method, float delay, float rate)
         {
             repeats.Add(new Repeat { owner = owner, method = method, next = now + delay, rate = rate });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner)
-        {
-            foreach (Repeat r in repeats)
-            {
-                if (ReferenceEquals(r.owner, owner))
-                    r.cancelled = true;
-            }
         }
 
         static void CallRepeats()

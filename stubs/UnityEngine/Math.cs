@@ -22,7 +22,6 @@ namespace UnityEngine
 
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
-        public static Vector3 up { get { return new Vector3(0, 1, 0); } }
         public static Vector3 down { get { return new Vector3(0, -1, 0); } }
         public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
@@ -149,7 +148,6 @@ namespace UnityEngine
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
-        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static float Clamp01(float value) { return Clamp(value, 0, 1); }
     }
@@ -157,11 +155,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            rng = new System.Random(seed);
-        }
 
         // max is excluded.
         public static int Range(int min, int max)

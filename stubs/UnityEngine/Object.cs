@@ -18,11 +18,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return id;
-        }
-
         // Takes effect at the end of the frame (or at once after a host event).
         public static void Destroy(Object obj)
         {
@@ -250,19 +245,9 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
-        }
-
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Engine.InvokeRepeating(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.CancelInvoke(this);
         }
     }
 
@@ -324,16 +309,6 @@ namespace UnityEngine
                     value.children.Add(this);
                 position = world;
             }
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         static float Wrap(float angle)

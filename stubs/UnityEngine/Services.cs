@@ -35,11 +35,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-
-        public static float time
-        {
-            get { return (float)Engine.now; }
-        }
     }
 
     public static class Debug
@@ -174,22 +169,12 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         // The switch happens at the start of the next Engine.Step.
         public static void LoadScene(string sceneName)
         {
             Engine.RequestLoad(sceneName);
-        }
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene { name = Engine.SceneName };
         }
     }
 }

@@ -15,11 +15,6 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
         // Each listener's exception is printed; invoked by the host, Destroys take effect right after.
         public void Invoke()
         {
@@ -76,26 +71,12 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         float current;
-        float min;
-        float max = 1;
 
-        public float minValue
-        {
-            get { return min; }
-            set { min = value; this.value = current; }
-        }
-
-        public float maxValue
-        {
-            get { return max; }
-            set { max = value; this.value = current; }
-        }
-
-        // Always within minValue..maxValue.
+        // Always within 0..1, the default range.
         public float value
         {
             get { return current; }
-            set { current = Mathf.Clamp(value, min, max); }
+            set { current = Mathf.Clamp01(value); }
         }
     }
 
