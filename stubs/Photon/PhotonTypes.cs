@@ -5,7 +5,6 @@ using System.Collections.Generic;
 public enum PhotonTargets
 {
     All,
-    Others,
     AllBuffered
 }
 

@@ -34,8 +34,7 @@ public class PhotonView : MonoBehaviour
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
         parameters = parameters ?? new object[0];
-        if (target != PhotonTargets.Others)
-            Execute(methodName, parameters);
+        Execute(methodName, parameters);
         PhotonNetwork.SendRpc(this, methodName, parameters, 0, target == PhotonTargets.AllBuffered);
     }
 
@@ -68,10 +67,8 @@ public class PhotonView : MonoBehaviour
     internal void Execute(string methodName, object[] args)
     {
         bool found = false;
-        foreach (MonoBehaviour behaviour in gameObject.GetComponentsInChildren<MonoBehaviour>())
+        foreach (MonoBehaviour behaviour in gameObject.GetComponents<MonoBehaviour>())
         {
-            if (!ReferenceEquals(behaviour.gameObject, gameObject))
-                continue;
             foreach (MethodInfo method in RpcMethods(behaviour.GetType()))
             {
                 if (method.Name != methodName || method.GetParameters().Length != args.Length)

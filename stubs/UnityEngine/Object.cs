@@ -73,10 +73,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         bool active = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -260,12 +256,9 @@ namespace UnityEngine
 
         internal Transform()
         {
-            localScale = Vector3.one;
         }
 
         public Vector3 localPosition { get; set; }
-
-        public Vector3 localScale { get; set; }
 
         public Vector3 position
         {
@@ -284,15 +277,10 @@ namespace UnityEngine
             eulerAngles = euler + eulers;
         }
 
+        // Nothing is scaled here.
         public Vector3 lossyScale
         {
-            get
-            {
-                Vector3 s = localScale;
-                for (Transform t = parentTransform; t is not null; t = t.parentTransform)
-                    s = new Vector3(s.x * t.localScale.x, s.y * t.localScale.y, s.z * t.localScale.z);
-                return s;
-            }
+            get { return Vector3.one; }
         }
 
         // Setting keeps the world position.
