@@ -39,7 +39,7 @@ public class GameManager : MonoBehaviour
         else if (PhotonNetwork.lobby.Name == NetworkManager.lobby3.Name)
             wage = wage3;
 
-        // Awake, so that Table, WhiteBallLauncher and Player find the local Player in their Start.
+        // Each client brings its own Player into the room; the room's maker plays first.
         GameObject player = PhotonNetwork.Instantiate("Player", Vector3.zero, Quaternion.identity, 0);
         player.GetComponent<Player>().SetId(PhotonNetwork.isMasterClient ? 1 : 2);
     }
@@ -106,9 +106,16 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Ends the match on this client once; a few seconds later it leaves the room for "Main".
+    /// Ends the match on every client of the room once; a few seconds later each leaves for "Main".
     /// </summary>
     public void EndGame()
+    {
+        if (!gameEnded)
+            GetComponent<PhotonView>().RPC("EndGame_RPC", PhotonTargets.All);
+    }
+
+    [PunRPC]
+    public void EndGame_RPC()
     {
         if (gameEnded)
             return;
@@ -121,8 +128,6 @@ public class GameManager : MonoBehaviour
     IEnumerator LeaveRoomInSeconds()
     {
         yield return new WaitForSeconds(endDelay);
-        // Runs after every Update of this frame, and the scene switches before the next one, so no
-        // Player.Update sees the room gone.
         PhotonNetwork.LeaveRoom();
         SceneManager.LoadScene("Main");
     }

@@ -88,7 +88,13 @@ public class Player : MonoBehaviour
         // Checking for wining: ///
         if (HasPlayerWon())
         {
-            SetInfoUIText_Global(PhotonPlayer.Find(GetComponent<PhotonView>().ownerId).NickName + " won!");
+            foreach (PlayerProperties properties in playerproporties)
+            {
+                if (properties.id == id)
+                {
+                    SetInfoUIText_Global(properties.usernameUI.text + " won!");
+                }
+            }
             Win();
             GM.EndGame();
         }
@@ -254,7 +260,6 @@ public class Player : MonoBehaviour
 	[PunRPC]
 	public void BallLaunched_RPC()
 	{
-        StartCoroutine(Delay());
         launched = true;
 	}
     #endregion

@@ -118,12 +118,16 @@ public class OnlineTests : IDisposable
         Harness.Run("wait 1");
         Assert.True(Harness.Get<Rigidbody>("White Ball").velocity.magnitude > 1f);
 
-        // The leader pots bob's first ball: the groups show on both. His next shot pots nothing.
+        // The leader pots bob's first ball: the groups show on both. His second shot pots a ball a
+        // second later and keeps his turn; his third pots nothing.
         Harness.Run("touch \"Ball 9\" Shredder", "wait 0.5");
         Assert.Contains("Image \"P2 Icon 1\": stripe yellow", Harness.Show());
         bob.WaitForScreen("Image \"P2 Icon 1\": stripe yellow");
         Harness.Run("wait 2");
         bob.Send("slide \"Launch Slider\" 0", "click Launch");
+        Harness.Run("wait 1", "touch \"Ball 10\" Shredder", "wait 2");
+        Assert.Equal(2, GM().playerHasTurn);
+        bob.Send("click Launch");
         Harness.Run("wait 3");
         Assert.Equal(1, GM().playerHasTurn);
 
@@ -148,16 +152,29 @@ public class OnlineTests : IDisposable
     public void J15_BlackAfterSevenWinsOnBothClients()
     {
         StartMatch();
-        Harness.Shoot("Ball 1", "Ball 2", "Ball 3", "Ball 4", "Ball 5", "Ball 6", "Ball 7");
-        Harness.Run("wait 2.5");
-        Assert.True(Alice().hasTurn);
-        Harness.Shoot("Ball 8");
+        Harness.Shoot("Ball 1", "Ball 2", "Ball 3", "Ball 4", "Ball 5", "Ball 6", "Ball 7", "Ball 8");
 
         Assert.Contains("Text \"Info UI\": alice won!", Harness.Show());
-        bob.WaitForScreen("Text \"Info UI\": alice won!");
         Assert.Equal(1300, SavedData.GetCoins());
+        bob.Send("show");
         Harness.Run("wait 6");
         Assert.Equal("Main", Engine.SceneName);
+        bob.WaitForScreen("Scene: Main");
+        Assert.Contains("Text \"Info UI\": alice won!", bob.Output);
+        Assert.DoesNotContain("Exception", bob.Output);
+    }
+
+    [Fact]
+    public void EarlyBlackEndsTheMatchOnBothClientsAndPaysTheOtherOnly()
+    {
+        StartMatch();
+        Harness.Shoot("Ball 8");
+        Harness.Run("wait 1");
+        Assert.Contains("Text \"Info UI\": Black ball scored. bob won!", Harness.Show());
+        Harness.Run("wait 6");
+        Assert.Equal("Main", Engine.SceneName);
+        Assert.Equal(1100, SavedData.GetCoins());
+        bob.WaitForScreen("Scene: Main");
     }
 
     [Fact]
@@ -182,5 +199,7 @@ public class OnlineTests : IDisposable
         Assert.Contains("Text \"Info UI\": alice won!", Harness.Show());
         bob.WaitForScreen("Text \"Info UI\": alice won!");
         Assert.Equal(1300, SavedData.GetCoins());
+        Harness.Run("wait 6");
+        bob.WaitForScreen("Scene: Main");
     }
 }
