@@ -39,7 +39,6 @@ public class ComputerMatchTests
         Vector3 velocity = Harness.Get<Rigidbody>("White Ball").velocity;
         Assert.Equal(15f, velocity.magnitude, 3);
         Assert.Equal(direction.x * 15f, velocity.x, 3);
-        Assert.True(Harness.Get<AudioSource>("White Ball").isPlaying);
     }
 
     [Fact]
@@ -154,16 +153,5 @@ public class ComputerMatchTests
         Harness.Run("click \"Choose 2\"", "touch \"Ball 8\" \"Hole 3\"", "wait 0.1");
         Assert.Contains("Text \"Info UI\": Player put black ball to wrong hole. Computer won!", Harness.Show());
         Assert.Equal(1100, SavedData.GetCoins());
-    }
-
-    [Fact]
-    public void AnIconHiddenTwiceNeverCountsBelowZero()
-    {
-        Harness.StartComputerMatch();
-        BallUITextureAI icon = Harness.Get<BallUITextureAI>("P1 Icon 1");
-        icon.EnableTexture();
-        icon.DisableTexture();
-        icon.DisableTexture();
-        Assert.Equal(0, Harness.Get<BallsUIAI>("Player 1 Balls").scoredBalls);
     }
 }

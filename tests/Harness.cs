@@ -53,7 +53,7 @@ static class Harness
         Run("type Username " + name, "click \"Play Offline\"", "wait 0.2");
     }
 
-    // Logs in offline with the given coins and starts a match against the computer for 100.
+    // Logs in offline and starts a match against the computer for 100.
     public static void StartComputerMatch(bool callPocket = false)
     {
         Start(callPocket);

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // J1, J3-J8, J16: the menus, offline.
@@ -61,7 +62,10 @@ public class MenuTests
         string screen = Harness.Show();
         Assert.Contains("Text \"Player Name\": alice", screen);
         Assert.Contains("Image \"Avatar Display\": avatar 0", screen);
-        Assert.Contains("Text \"Tip\": ", screen);
+        Assert.Contains(Harness.Get<Text>("Tip").text, new[] {
+            "Winning a match you earn double the room fee. If you pay 100 to play, you will earn 200.",
+            "You can buy new cues at the Cue Shop with the coins you earn by playing matches.",
+            "Spin the Wheel of Fortune to earn free coins." });
         Assert.DoesNotContain("Interstitial ad shown", Harness.output.ToString());
 
         Harness.Run("click Avatars", "wait 0.1", "click Back", "wait 0.1");

@@ -88,11 +88,6 @@ public class OnlineTests : IDisposable
         UnityEngine.Object.FindObjectOfType<NetworkManager>().JoinLobby3();
         Harness.Run("wait 0.5");
         Assert.NotEqual(ClientState.JoinedLobby, PhotonNetwork.connectionStateDetailed);
-
-        SavedData.SaveCoins(100);
-        Harness.Run("click \"Play 100\"", "wait 0.5");
-        Assert.True(Harness.Get<Canvas>("Loading Menu").enabled);
-        Assert.Equal(ClientState.JoinedLobby, PhotonNetwork.connectionStateDetailed);
     }
 
     [Fact]

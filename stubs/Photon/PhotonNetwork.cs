@@ -120,7 +120,7 @@ public static class PhotonNetwork
         });
     }
 
-    // The room is left at once; OnLeftRoom and OnConnectedToMaster are called before this returns.
+    // The room is left at once; OnConnectedToMaster is called before this returns.
     public static void LeaveRoom()
     {
         if (room == null)
@@ -133,7 +133,6 @@ public static class PhotonNetwork
         inLobby = false;
         player.ID = -1;
         state = ClientState.ConnectedToMaster;
-        Engine.Broadcast("OnLeftRoom");
         Engine.Broadcast("OnConnectedToMaster");
     }
 
@@ -263,7 +262,6 @@ public static class PhotonNetwork
                 Debug.LogError("Connect to the Photon server at " + connection.address + " failed: " + (string)msg["error"]);
                 connection = null;
                 state = ClientState.Disconnected;
-                Engine.Broadcast("OnFailedToConnectToPhoton");
                 break;
             case "closed":
                 Debug.LogWarning("The connection to the Photon server was lost.");
@@ -290,20 +288,14 @@ public static class PhotonNetwork
             case "createFailed":
                 state = inLobby ? ClientState.JoinedLobby : ClientState.ConnectedToMaster;
                 Debug.LogError("CreateRoom failed: a room named \"" + (string)msg["room"] + "\" exists.");
-                Engine.Broadcast("OnPhotonCreateRoomFailed");
                 break;
             case "joined":
                 Joined(msg);
                 break;
             case "entered":
-            {
-                if (room == null)
-                    break;
-                var other = new PhotonPlayer((int)msg["actor"], (string)msg["name"], false);
-                room.players.Add(other);
-                Engine.Broadcast("OnPhotonPlayerConnected", other);
+                if (room != null)
+                    room.players.Add(new PhotonPlayer((int)msg["actor"], (string)msg["name"], false));
                 break;
-            }
             case "left":
                 Left(msg);
                 break;
@@ -340,8 +332,7 @@ public static class PhotonNetwork
 
     static void Joined(JsonObject msg)
     {
-        bool created = (bool)msg["created"];
-        room = new Room((string)msg["room"], (byte)(int)msg["max"]);
+        room = new Room((string)msg["room"]);
         player.ID = (int)msg["actor"];
         room.masterId = (int)msg["master"];
         foreach (JsonNode p in (JsonArray)msg["players"])
@@ -352,8 +343,6 @@ public static class PhotonNetwork
         instantiated = 0;
         inLobby = false;
         state = ClientState.Joined;
-        if (created)
-            Engine.Broadcast("OnCreatedRoom");
         Engine.Broadcast("OnJoinedRoom");
     }
 
@@ -363,16 +352,10 @@ public static class PhotonNetwork
         if (room == null)
             return;
         int actor = (int)msg["actor"];
-        PhotonPlayer other = room.players.Find(p => p.ID == actor);
-        room.players.Remove(other);
+        room.players.RemoveAll(p => p.ID == actor);
         foreach (PhotonView view in PhotonView.OwnedBy(actor))
             Remove(view.gameObject, view);
-        int oldMaster = room.masterId;
         room.masterId = (int)msg["master"];
-        if (other != null)
-            Engine.Broadcast("OnPhotonPlayerDisconnected", other);
-        if (room.masterId != oldMaster)
-            Engine.Broadcast("OnMasterClientSwitched", PhotonPlayer.Find(room.masterId));
     }
 
     static JsonNode Encode(object arg)

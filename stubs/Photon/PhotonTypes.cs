@@ -27,12 +27,10 @@ public class PunRPC : Attribute
 public class TypedLobby
 {
     public string Name;
-    public LobbyType Type;
 
     public TypedLobby(string name, LobbyType type)
     {
         Name = name;
-        Type = type;
     }
 }
 
@@ -47,14 +45,12 @@ public class Room
     internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
     internal int masterId;
 
-    internal Room(string name, byte maxPlayers)
+    internal Room(string name)
     {
         Name = name;
-        MaxPlayers = maxPlayers;
     }
 
     public string Name { get; }
-    public byte MaxPlayers { get; }
     public int PlayerCount => players.Count;
 }
 

@@ -82,10 +82,6 @@ public class PhotonView : MonoBehaviour
                 {
                     Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n at " + behaviour.GetType().Name + "." + methodName);
                 }
-                catch (ArgumentException e)
-                {
-                    Debug.LogError("RPC \"" + methodName + "\" of view " + viewID + " got wrong arguments: " + e.Message);
-                }
             }
         }
         if (!found)

@@ -3,7 +3,7 @@
 //   lobby {lobby} | random {lobby, name} | create {room, max, lobby, name} | leave
 //   rpc {view, method, args, to (actor, 0 = others), buffered} | inst {prefab, view, pos} | destroy {view}
 // Server -> client: welcome | lobby | randomFailed | createFailed {room}
-//   joined {room, max, actor, master, players [{id, name}], created}, then the room's buffered items
+//   joined {room, actor, master, players [{id, name}]}, then the room's buffered items
 //   entered {actor, name} | left {actor, master} | rpc, inst, destroy as sent, plus {from}
 using System;
 using System.Collections.Generic;
@@ -105,21 +105,8 @@ namespace PhotonServer
                 string line;
                 while ((line = reader.ReadLine()) != null)
                 {
-                    if (line.Trim().Length == 0)
-                        continue;
-                    JsonObject msg;
-                    try
-                    {
-                        msg = JsonNode.Parse(line) as JsonObject;
-                    }
-                    catch (Exception)
-                    {
-                        msg = null;
-                    }
-                    if (msg == null)
-                        continue;
                     lock (gate)
-                        Handle(client, msg);
+                        Handle(client, (JsonObject)JsonNode.Parse(line));
                 }
             }
             catch (Exception)
@@ -150,7 +137,7 @@ namespace PhotonServer
                     if (room == null)
                         Send(client, new JsonObject { ["op"] = "randomFailed" }.ToJsonString());
                     else
-                        Join(client, room, false);
+                        Join(client, room);
                     break;
                 }
                 case "create":
@@ -165,7 +152,7 @@ namespace PhotonServer
                     }
                     var room = new Room { name = name, lobby = (string)msg["lobby"] ?? "", maxPlayers = (int?)msg["max"] ?? 0 };
                     rooms.Add(room);
-                    Join(client, room, true);
+                    Join(client, room);
                     break;
                 }
                 case "leave":
@@ -179,7 +166,7 @@ namespace PhotonServer
             }
         }
 
-        void Join(Client client, Room room, bool created)
+        void Join(Client client, Room room)
         {
             client.room = room;
             client.actor = room.nextActor++;
@@ -189,8 +176,8 @@ namespace PhotonServer
                 players.Add(new JsonObject { ["id"] = c.actor, ["name"] = c.name });
             Send(client, new JsonObject
             {
-                ["op"] = "joined", ["room"] = room.name, ["max"] = room.maxPlayers, ["actor"] = client.actor,
-                ["master"] = room.Master, ["players"] = players, ["created"] = created
+                ["op"] = "joined", ["room"] = room.name, ["actor"] = client.actor, ["master"] = room.Master,
+                ["players"] = players
             }.ToJsonString());
             foreach (var item in room.buffer)
                 Send(client, item.line);

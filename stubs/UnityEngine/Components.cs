@@ -34,17 +34,10 @@ namespace UnityEngine
     {
         internal Collision(GameObject other)
         {
-            gameObject = other;
             collider = other.GetComponent<Collider>();
         }
 
         public Collider collider { get; }
-        public GameObject gameObject { get; }
-
-        public Transform transform
-        {
-            get { return gameObject.transform; }
-        }
     }
 
     public class Renderer : Component
@@ -139,14 +132,13 @@ namespace UnityEngine
     {
     }
 
+    // No sound device here: playing does nothing.
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = true;
         }
     }
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Reflection;
 using System.Text;
 using UnityEngine.UI;
@@ -569,44 +568,11 @@ namespace UnityEngine
             }
         }
 
-        // As Unity logs it: "Type: message", then where it was thrown.
+        // "Type: message", then the top of its stack.
         static void LogException(Exception e)
         {
             Console.WriteLine(e.GetType().Name + ": " + e.Message);
-            Console.WriteLine(" at " + Where(e));
-        }
-
-        static string Where(Exception e)
-        {
-            StackFrame[] frames = new StackTrace(e, false).GetFrames();
-            MethodBase method = null;
-            foreach (StackFrame f in frames)
-            {
-                MethodBase m = f.GetMethod();
-                if (m == null || m.DeclaringType == null)
-                    continue;
-                method = method ?? m;
-                string assembly = m.DeclaringType.Assembly.GetName().Name;
-                if (!assembly.StartsWith("System") && assembly != "mscorlib")
-                {
-                    method = m;
-                    break;
-                }
-            }
-            if (method == null)
-                return "?";
-            Type type = method.DeclaringType;
-            string name = method.Name;
-            // An iterator or lambda: name it after the method that holds it.
-            if (type.Name.StartsWith("<") && type.DeclaringType != null)
-            {
-                if (type.Name.IndexOf('>') > 1)
-                    name = type.Name;
-                type = type.DeclaringType;
-            }
-            if (name.StartsWith("<") && name.IndexOf('>') > 1)
-                name = name.Substring(1, name.IndexOf('>') - 1);
-            return type.Name + "." + name;
+            Console.WriteLine(e.StackTrace?.Split('\n')[0]);
         }
 
         internal static bool KeyHeld(string key)
