@@ -83,7 +83,7 @@ public static class Commands
         {
             case "click":
                 Button button = go.GetComponent<Button>();
-                if (button != null && button.interactable && button.isActiveAndEnabled && Visible(go))
+                if (button != null && button.interactable && Engine.Visible(button))
                     button.onClick.Invoke();
                 else
                     Console.WriteLine("Button " + words[1] + " can't be clicked");
@@ -153,19 +153,6 @@ public static class Commands
             Console.WriteLine("No object named " + name);
         }
         return go;
-    }
-
-    static bool Visible(GameObject go)
-    {
-        if (!go.activeInHierarchy)
-            return false;
-        for (Transform t = go.transform; t != null; t = t.parent)
-        {
-            Canvas canvas = t.GetComponent<Canvas>();
-            if (canvas != null && !canvas.enabled)
-                return false;
-        }
-        return true;
     }
 
     static bool Number(string word, out float value)

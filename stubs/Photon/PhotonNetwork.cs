@@ -245,7 +245,7 @@ public static class PhotonNetwork
             }
             catch (Exception e)
             {
-                Debug.LogError(e.GetType().Name + ": " + e.Message + "\n at PhotonNetwork.Handle");
+                Debug.LogException(e);
             }
         }
     }
@@ -265,12 +265,7 @@ public static class PhotonNetwork
                 break;
             case "closed":
                 Debug.LogWarning("The connection to the Photon server was lost.");
-                Close();
-                room = null;
-                inLobby = false;
-                player.ID = -1;
-                state = ClientState.Disconnected;
-                Engine.Broadcast("OnDisconnectedFromPhoton");
+                Disconnect();
                 break;
             case "disconnected":
                 Engine.Broadcast("OnDisconnectedFromPhoton");

@@ -80,7 +80,7 @@ public class PhotonView : MonoBehaviour
                 }
                 catch (TargetInvocationException e)
                 {
-                    Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n at " + behaviour.GetType().Name + "." + methodName);
+                    Debug.LogException(e.InnerException);
                 }
             }
         }

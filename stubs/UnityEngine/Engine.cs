@@ -365,7 +365,7 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                LogException(e);
+                Debug.LogException(e);
                 more = false;
             }
             if (!more)
@@ -512,11 +512,11 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                LogException(e.InnerException ?? e);
+                Debug.LogException(e.InnerException ?? e);
             }
             catch (Exception e)
             {
-                LogException(e);
+                Debug.LogException(e);
             }
             if (result is IEnumerator routine)
                 StartCoroutine(mb, routine);
@@ -564,15 +564,8 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                LogException(e);
+                Debug.LogException(e);
             }
-        }
-
-        // "Type: message", then the top of its stack.
-        static void LogException(Exception e)
-        {
-            Console.WriteLine(e.GetType().Name + ": " + e.Message);
-            Console.WriteLine(e.StackTrace?.Split('\n')[0]);
         }
 
         internal static bool KeyHeld(string key)
@@ -581,7 +574,7 @@ namespace UnityEngine
         }
 
         // Active, enabled, and no disabled Canvas on it or above it.
-        static bool Visible(Component c)
+        public static bool Visible(Component c)
         {
             if (!c.gameObject.activeInHierarchy || (c is Behaviour b && !b.enabled))
                 return false;

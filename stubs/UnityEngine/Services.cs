@@ -54,6 +54,13 @@ namespace UnityEngine
             Console.WriteLine(Text(message));
         }
 
+        // "Type: message", then the top of its stack.
+        public static void LogException(Exception exception)
+        {
+            Console.WriteLine(exception.GetType().Name + ": " + exception.Message);
+            Console.WriteLine(exception.StackTrace?.Split('\n')[0]);
+        }
+
         static string Text(object message)
         {
             return message == null ? "Null" : message.ToString();
