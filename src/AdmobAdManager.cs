@@ -1,24 +1,26 @@
 /*
- * Keeps one interstitial ad loaded and shows it on some scene starts. Each Start first requests a
- * fresh ad, then uses a launch counter kept in SavedData to decide whether to call ShowAd.
+ * Keeps one interstitial ad loaded and shows it on some scene starts. Each Start requests a fresh
+ * ad while none is loaded, then uses a launch counter kept in SavedData to decide whether to call ShowAd.
  */
 using GoogleMobileAds.Api;
 using UnityEngine;
 
 public class AdmobAdManager : MonoBehaviour
 {
-    private InterstitialAd interstitial;
+    private static InterstitialAd interstitial;
 
     public void Start()
     {
-        LoadAd();
+        if (interstitial == null || !interstitial.IsLoaded())
+        {
+            LoadAd();
+        }
 
         // The counter goes 0, 1, 2, 3 over successive starts. When it reads 3, the ad is shown and
-        // the count resets to 0, so every fourth start tries to show an ad.
+        // the count resets to 0, so every fourth start shows an ad, or the next one that finds it loaded.
         if (SavedData.GetAdCount() >= 3)
         {
             ShowAd();
-            SavedData.SaveAdCount(0);
         }
         else
         {
@@ -33,7 +35,11 @@ public class AdmobAdManager : MonoBehaviour
 
         string adUnitId = iOSID;
 
-        // Create an empty ad request.
+        // Release the previous ad, then create an empty ad request.
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
         interstitial = new InterstitialAd(adUnitId);
         AdRequest request = new AdRequest.Builder().Build();
         // Load the interstitial with the request.
@@ -44,11 +50,11 @@ public class AdmobAdManager : MonoBehaviour
 
     private void ShowAd()
     {
-        // Show is skipped when the ad has not finished loading, but the counter has already been
-        // reset by then.
+        // Show is skipped when the ad has not finished loading; the counter then stays at 3.
         if (interstitial.IsLoaded())
         {
             interstitial.Show();
+            SavedData.SaveAdCount(0);
         }
     }
 }

@@ -1,6 +1,7 @@
-// Stand-in for the Google Mobile Ads interstitial: no network, a request loads at once and Show
-// prints one line.
+// Stand-in for the Google Mobile Ads interstitial: no network, a request loads with the next frame
+// and Show prints one line.
 using System;
+using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
@@ -16,7 +17,19 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
+            Engine.FrameStarted += Arrive;
+        }
+
+        void Arrive()
+        {
+            Engine.FrameStarted -= Arrive;
             loaded = true;
+        }
+
+        public void Destroy()
+        {
+            Engine.FrameStarted -= Arrive;
+            loaded = false;
         }
 
         public bool IsLoaded()
