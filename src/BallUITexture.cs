@@ -15,9 +15,9 @@ public class BallUITexture : MonoBehaviour
 
     private void Start()
     {
-        // Every icon starts hidden. Because the RPC is buffered, later joiners also replay this
-        // hide before any later show.
-        DisableTexture();
+        // Every icon starts hidden, on this client alone: later joiners hide their own icons at
+        // their Start, then replay the buffered shows.
+        DisableTexture_RPC();
     }
 
     public void EnableTexture()
@@ -43,13 +43,13 @@ public class BallUITexture : MonoBehaviour
     public void DisableTexture_RPC()
     {
         GetComponent<UnityEngine.UI.Image>().enabled = false;
-        scored = false;
-        // The count never goes below zero. Hiding an icon that was never shown, as Start does,
-        // leaves it at 0.
-        if (GetComponentInParent<BallsUI>().scoredBalls > 0)
+        // Only a shown icon was counted, and the count never goes below zero. Hiding an icon that
+        // was never shown, as Start does, leaves the count as it is.
+        if (scored && GetComponentInParent<BallsUI>().scoredBalls > 0)
         {
             GetComponentInParent<BallsUI>().scoredBalls--;
         }
+        scored = false;
     }
 
     public void SetSolidTexture()

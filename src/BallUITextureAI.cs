@@ -28,12 +28,12 @@ public class BallUITextureAI : MonoBehaviour
     public void DisableTexture()
     {
         GetComponent<UnityEngine.UI.Image>().enabled = false;
-        scored = false;
-        // The count never goes below zero.
-        if (GetComponentInParent<BallsUIAI>().scoredBalls > 0)
+        // Only a shown icon was counted, and the count never goes below zero.
+        if (scored && GetComponentInParent<BallsUIAI>().scoredBalls > 0)
         {
             GetComponentInParent<BallsUIAI>().scoredBalls--;
         }
+        scored = false;
     }
 
     public void SetSolidTexture()
