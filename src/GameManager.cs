@@ -38,6 +38,12 @@ public class GameManager : MonoBehaviour
             wage = wage2;
         else if (PhotonNetwork.lobby.Name == NetworkManager.lobby3.Name)
             wage = wage3;
+        else if (PhotonNetwork.lobby.Name == NetworkManager.lobby4.Name)
+            wage = wage4;
+        else if (PhotonNetwork.lobby.Name == NetworkManager.lobby5.Name)
+            wage = wage5;
+        else if (PhotonNetwork.lobby.Name == NetworkManager.lobby6.Name)
+            wage = wage6;
 
         // Each client brings its own Player into the room; the room's maker plays first.
         GameObject player = PhotonNetwork.Instantiate("Player", Vector3.zero, Quaternion.identity, 0);

@@ -46,7 +46,7 @@ public class LobbyManager : MonoBehaviour
     {
         if (SavedData.GetCoins() >= 5000)
         {
-            FindObjectOfType<NetworkManager>().JoinLobby3();
+            FindObjectOfType<NetworkManager>().JoinLobby4();
             FindObjectOfType<Loading>().StartLoading();
         }
         else
@@ -59,7 +59,7 @@ public class LobbyManager : MonoBehaviour
     {
         if (SavedData.GetCoins() >= 20000)
         {
-            FindObjectOfType<NetworkManager>().JoinLobby3();
+            FindObjectOfType<NetworkManager>().JoinLobby5();
             FindObjectOfType<Loading>().StartLoading();
         }
         else
@@ -72,7 +72,7 @@ public class LobbyManager : MonoBehaviour
     {
         if (SavedData.GetCoins() >= 50000)
         {
-            FindObjectOfType<NetworkManager>().JoinLobby3();
+            FindObjectOfType<NetworkManager>().JoinLobby6();
             FindObjectOfType<Loading>().StartLoading();
         }
         else

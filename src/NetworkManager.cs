@@ -7,6 +7,9 @@ public class NetworkManager : MonoBehaviour
     public static TypedLobby lobby1 = new TypedLobby("Lobby1", LobbyType.SqlLobby);
     public static TypedLobby lobby2 = new TypedLobby("Lobby2", LobbyType.SqlLobby);
     public static TypedLobby lobby3 = new TypedLobby("Lobby3", LobbyType.SqlLobby);
+    public static TypedLobby lobby4 = new TypedLobby("Lobby4", LobbyType.SqlLobby);
+    public static TypedLobby lobby5 = new TypedLobby("Lobby5", LobbyType.SqlLobby);
+    public static TypedLobby lobby6 = new TypedLobby("Lobby6", LobbyType.SqlLobby);
 
     public void ConnectToMasterServer()
     {
@@ -48,6 +51,42 @@ public class NetworkManager : MonoBehaviour
         if (SavedData.GetCoins() >= 1000)
         {
             PhotonNetwork.JoinLobby(lobby3);
+        }
+        else
+        {
+            GameObject.FindGameObjectWithTag("ErrorUI").GetComponent<Text>().text = "Not enough money to play";
+        }
+    }
+
+    public void JoinLobby4()
+    {
+        if (SavedData.GetCoins() >= 5000)
+        {
+            PhotonNetwork.JoinLobby(lobby4);
+        }
+        else
+        {
+            GameObject.FindGameObjectWithTag("ErrorUI").GetComponent<Text>().text = "Not enough money to play";
+        }
+    }
+
+    public void JoinLobby5()
+    {
+        if (SavedData.GetCoins() >= 20000)
+        {
+            PhotonNetwork.JoinLobby(lobby5);
+        }
+        else
+        {
+            GameObject.FindGameObjectWithTag("ErrorUI").GetComponent<Text>().text = "Not enough money to play";
+        }
+    }
+
+    public void JoinLobby6()
+    {
+        if (SavedData.GetCoins() >= 50000)
+        {
+            PhotonNetwork.JoinLobby(lobby6);
         }
         else
         {

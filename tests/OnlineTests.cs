@@ -88,6 +88,18 @@ public class OnlineTests : IDisposable
         UnityEngine.Object.FindObjectOfType<NetworkManager>().JoinLobby3();
         Harness.Run("wait 0.5");
         Assert.NotEqual(ClientState.JoinedLobby, PhotonNetwork.connectionStateDetailed);
+
+        // Each stake has its own lobby, and the room found there sets the stake.
+        SavedData.SaveCoins(50000);
+        string[] stakes = { "5000", "20000", "50000" };
+        for (int i = 0; i < stakes.Length; i++)
+        {
+            Harness.Load("Main");
+            Harness.Run("click \"Play " + stakes[i] + "\"", "wait 0.5");
+            Assert.Equal("Lobby" + (i + 4), PhotonNetwork.lobby.Name);
+        }
+        Harness.Run("wait 6");
+        Assert.Equal(50000, GM().wage);
     }
 
     [Fact]
