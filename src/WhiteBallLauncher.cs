@@ -137,7 +137,7 @@ public class WhiteBallLauncher : MonoBehaviour {
 
 
 					float rotSpeed = 10;
-					if(GetMousePosRaw().x - startPos.x > GetMousePosRaw().y - startPos.y)
+					if(GetMousePosRaw().x - startPos.x > GetMousePosRaw().z - startPos.z)
 					{
 						if (GetMousePosRaw().x > startPos.x)
 						{
@@ -150,7 +150,7 @@ public class WhiteBallLauncher : MonoBehaviour {
 					}
 					else
 					{
-						if(GetMousePosRaw().y > startPos.y)
+						if(GetMousePosRaw().z > startPos.z)
 						{
 							circleAngle += (GetMousePosRaw() - startPos).magnitude * rotSpeed;
 						}

@@ -134,7 +134,7 @@ public class WhiteBallLauncherAI : MonoBehaviour {
 
 
                     float rotSpeed = 10;
-                    if (GetMousePosRaw().x - startPos.x > GetMousePosRaw().y - startPos.y)
+                    if (GetMousePosRaw().x - startPos.x > GetMousePosRaw().z - startPos.z)
                     {
                         if (GetMousePosRaw().x > startPos.x)
                         {
@@ -147,7 +147,7 @@ public class WhiteBallLauncherAI : MonoBehaviour {
                     }
                     else
                     {
-                        if (GetMousePosRaw().y > startPos.y)
+                        if (GetMousePosRaw().z > startPos.z)
                         {
                             circleAngle += (GetMousePosRaw() - startPos).magnitude * rotSpeed;
                         }

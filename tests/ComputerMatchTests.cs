@@ -20,6 +20,16 @@ public class ComputerMatchTests
         Harness.Run("mouse 0 0", "press Table", "mouse 3 2", "wait 0.1");
         Assert.Equal(3f, outline.position.x, 3);
         Assert.Equal(2f, outline.position.z, 3);
+
+        // Snapped short of a ball, the aim turns as the pointer moves along the table's depth; far
+        // from where it snapped, it lets go.
+        Harness.Run("touch \"White Ball Outline\" \"Ball 9\"", "wait 0.1");
+        float angle = launcher.circleAngle;
+        Harness.Run("mouse 3 3", "wait 0.1");
+        Assert.True(launcher.circleAngle > angle);
+        Harness.Run("part \"White Ball Outline\" \"Ball 9\"", "mouse 3 -6", "wait 0.1");
+        Assert.False(launcher.snappedOnBall);
+
         Harness.Run("mouse 40 2", "wait 0.1");
         Assert.Equal(10f, outline.position.x, 3);
         Assert.Equal(outline.position, Harness.Get<LineRenderer>("Aim Line").GetPosition(1));

@@ -117,6 +117,14 @@ public class OnlineTests : IDisposable
         Assert.Contains("Text \"Player 2 Name\": bob", screen);
         bob.WaitForScreen("Text \"Player 1 Name\": alice");
 
+        // Snapped on a ball, the aim turns as the pointer moves along the table's depth.
+        WhiteBallLauncher launcher = Harness.Get<WhiteBallLauncher>("White Ball");
+        Harness.Run("mouse 0 0", "press Table", "mouse 3 2", "wait 0.1", "touch \"White Ball Outline\" \"Ball 9\"", "wait 0.1");
+        float angle = launcher.circleAngle;
+        Harness.Run("mouse 3 3", "wait 0.1");
+        Assert.True(launcher.circleAngle > angle);
+        Harness.Run("part \"White Ball Outline\" \"Ball 9\"", "release Table");
+
         // alice shoots and pots nothing: bob's turn; his shot reaches the leader.
         Harness.Shoot();
         Harness.Run("wait 2.5");
