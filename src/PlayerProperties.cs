@@ -14,6 +14,7 @@ public class PlayerProperties : MonoBehaviour
 
     private float initialTime = 30f;
     private float time = 30f;
+    private bool playerSetup;
 
     private void Start()
     {
@@ -37,14 +38,18 @@ public class PlayerProperties : MonoBehaviour
             {
                 SetName();
                 SetAvatar();
+                playerSetup = true;
             }
         }
     }
 
     private void Update()
     {
-        
-        SetupPlayer();
+        // Name and avatar go out once, buffered for a later joiner, when this panel's player is found.
+        if (!playerSetup)
+        {
+            SetupPlayer();
+        }
 
         if (Players.Length <= 1)
         {
@@ -59,7 +64,7 @@ public class PlayerProperties : MonoBehaviour
                 {
                     timer.enabled = true;
                     time -= Time.deltaTime;
-                    GetComponent<PhotonView>().RPC("SetTimer_RPC", PhotonTargets.AllBuffered, time);
+                    GetComponent<PhotonView>().RPC("SetTimer_RPC", PhotonTargets.All, time);
 
                     if (time <= 0)
                     {
@@ -79,7 +84,7 @@ public class PlayerProperties : MonoBehaviour
     {
         timer.enabled = false;
         time = initialTime;
-        GetComponent<PhotonView>().RPC("SetTimer_RPC", PhotonTargets.AllBuffered, initialTime);
+        GetComponent<PhotonView>().RPC("SetTimer_RPC", PhotonTargets.All, initialTime);
     }
 
     #region Properties Setter //

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -42,6 +43,13 @@ public class OnlineTests : IDisposable
         bob.Send("click \"Play 100\"");
         bob.WaitForScreen("Scene: Game");
         Harness.Run("wait 2");
+    }
+
+    // What the server keeps of the room for a later joiner.
+    int Buffered()
+    {
+        var rooms = (System.Collections.IList)typeof(PhotonServer.Server).GetField("rooms", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
+        return ((System.Collections.ICollection)rooms[0].GetType().GetField("buffer").GetValue(rooms[0])).Count;
     }
 
     static Player FindPlayer(int id)
@@ -112,6 +120,9 @@ public class OnlineTests : IDisposable
         Assert.True(Alice().hasTurn);
         Assert.True(GM().gameStarted);
         Assert.Equal(1100, SavedData.GetCoins());
+        int buffered = Buffered();
+        Harness.Run("wait 1");
+        Assert.Equal(buffered, Buffered());
         string screen = Harness.Show();
         Assert.Contains("Text \"Player 1 Name\": alice", screen);
         Assert.Contains("Text \"Player 2 Name\": bob", screen);
