@@ -45,7 +45,7 @@ public class Wheel : MonoBehaviour {
         float delayOfRewardAnimation = 2f;
         FindObjectOfType<Bank>().AddCoins(reward);
         this.rewardText.text = "You earned " + reward.ToString() + " coins";
-        SavedData.SaveLastDayWheel(DateTime.Now.Day);
+        SavedData.SaveLastDayWheel((DateTime.Today - DateTime.MinValue).Days);
         rewardGO.SetActive(true);
         yield return new WaitForSeconds(delayOfRewardAnimation);
         rewardGO.SetActive(false);

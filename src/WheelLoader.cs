@@ -12,7 +12,7 @@ public class WheelLoader : MonoBehaviour
     {
         lastDay = SavedData.GetLastDayWheel();
 
-        if (DateTime.Now.Day != lastDay)
+        if ((DateTime.Today - DateTime.MinValue).Days != lastDay)
         {
             SceneManager.LoadScene("Wheel");
         }

@@ -101,7 +101,7 @@ public class MenuTests
         Assert.True(reward > 0);
         Assert.Contains("Text \"Reward Text\": You earned " + reward + " coins", Harness.Show());
         Assert.Equal(1200 + reward, SavedData.GetCoins());
-        Assert.Equal(DateTime.Now.Day, SavedData.GetLastDayWheel());
+        Assert.Equal((DateTime.Today - DateTime.MinValue).Days, SavedData.GetLastDayWheel());
 
         Harness.Run("wait 5");
         Assert.Equal("Main", Engine.SceneName);
