@@ -1,6 +1,7 @@
 /*
  * Keeps one interstitial ad loaded and shows it on some scene starts. Each Start requests a fresh
- * ad while none is loaded, then uses a launch counter kept in SavedData to decide whether to call ShowAd.
+ * ad while none is loaded, then uses a launch counter kept in SavedData to decide whether to call
+ * ShowAd.
  */
 using GoogleMobileAds.Api;
 using UnityEngine;
@@ -17,7 +18,8 @@ public class AdmobAdManager : MonoBehaviour
         }
 
         // The counter goes 0, 1, 2, 3 over successive starts. When it reads 3, the ad is shown and
-        // the count resets to 0, so every fourth start shows an ad, or the next one that finds it loaded.
+        // the count resets to 0, so every fourth start shows an ad, or the next start that finds it
+        // loaded.
         if (SavedData.GetAdCount() >= 3)
         {
             ShowAd();

@@ -45,7 +45,8 @@ public class PlayerProperties : MonoBehaviour
 
     private void Update()
     {
-        // Name and avatar go out once, buffered for a later joiner, when this panel's player is found.
+        // Name and avatar go out once, buffered for a later joiner, when this panel's player is
+        // found.
         if (!playerSetup)
         {
             SetupPlayer();

@@ -48,7 +48,8 @@ public class OnlineTests : IDisposable
     // What the server keeps of the room for a later joiner.
     int Buffered()
     {
-        var rooms = (System.Collections.IList)typeof(PhotonServer.Server).GetField("rooms", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
+        var rooms = (System.Collections.IList)typeof(PhotonServer.Server)
+            .GetField("rooms", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
         return ((System.Collections.ICollection)rooms[0].GetType().GetField("buffer").GetValue(rooms[0])).Count;
     }
 
