@@ -14,17 +14,17 @@ public class BallAI : MonoBehaviour
     public BallColor ballColor;
     public BallKind ballKind;
     private bool snapped;
-    private PlayerAI[] PLayers;
+    private PlayerAI[] players;
     private GameManagerAI GMAI;
-    private WhiteBallLauncherAI WhiteBallLauncher;
+    private WhiteBallLauncherAI whiteBallLauncher;
 
     void Start()
     {
         // These lookups run once, so the launcher, GameManagerAI and PlayerAI objects must already
-        // exist when the ball starts. Players added later are not in PLayers.
-        WhiteBallLauncher = FindObjectOfType<WhiteBallLauncherAI>();
+        // exist when the ball starts. Players added later are not in players.
+        whiteBallLauncher = FindObjectOfType<WhiteBallLauncherAI>();
         GMAI = FindObjectOfType<GameManagerAI>();
-        PLayers = FindObjectsOfType<PlayerAI>();
+        players = FindObjectsOfType<PlayerAI>();
 
         initialPos = transform.position;
         GetComponent<AudioSource>().clip = collisionSound;      // Set collision sound
@@ -72,7 +72,7 @@ public class BallAI : MonoBehaviour
         bool myPlayer = false;
         // Only the local PlayerAI whose id equals playerHasTurn may snap. This keeps the aim from
         // snapping during the computer's turn.
-        foreach (PlayerAI p in PLayers)
+        foreach (PlayerAI p in players)
         {
             if (p.isLocal && p.id == GMAI.playerHasTurn)
             {
@@ -124,8 +124,8 @@ public class BallAI : MonoBehaviour
         Vector3 position = transform.position;
         // The x world scale is passed to SetCircle as the radius.
         float radius = transform.lossyScale.x;
-        WhiteBallLauncher.SetCircle(position, radius);
-        WhiteBallLauncher.snappedOnBall = true;
+        whiteBallLauncher.SetCircle(position, radius);
+        whiteBallLauncher.snappedOnBall = true;
     }
 
     /// <summary>

@@ -30,11 +30,11 @@ public class Player : MonoBehaviour
 
     private Table table;
     private GameManager GM;
-    private WhiteBallLauncher WhiteBalllauncher;
-    private BallsUI[] Balluis;
+    private WhiteBallLauncher whiteBallLauncher;
+    private BallsUI[] ballsUIs;
     private Player[] Players;
-    private KindMenu kindmenu;
-    private PlayerProperties[] playerproporties;
+    private KindMenu kindMenu;
+    private PlayerProperties[] playerProperties;
     private Hole[] holes;
     private Shredder shredder;
 
@@ -44,10 +44,10 @@ public class Player : MonoBehaviour
     {
         shredder = FindObjectOfType<Shredder>();
         holes = FindObjectsOfType<Hole>();
-        playerproporties = FindObjectsOfType<PlayerProperties>();
-        kindmenu = FindObjectOfType<KindMenu>();
-        Balluis = FindObjectsOfType<BallsUI>();
-        WhiteBalllauncher = FindObjectOfType<WhiteBallLauncher>();
+        playerProperties = FindObjectsOfType<PlayerProperties>();
+        kindMenu = FindObjectOfType<KindMenu>();
+        ballsUIs = FindObjectsOfType<BallsUI>();
+        whiteBallLauncher = FindObjectOfType<WhiteBallLauncher>();
         table = FindObjectOfType<Table>();
         GM = FindObjectOfType<GameManager>();
         cue = GameObject.FindGameObjectWithTag("Cue");
@@ -72,7 +72,7 @@ public class Player : MonoBehaviour
                 cueSet = true;
             }
 
-            cueAngle = WhiteBalllauncher.angle;
+            cueAngle = whiteBallLauncher.angle;
             cue.transform.eulerAngles = new Vector3(0, -cueAngle, 0);
 
             Vector3 offset = new Vector3(launchSlider.value, 0, 0);
@@ -88,7 +88,7 @@ public class Player : MonoBehaviour
         // Checking for wining: ///
         if (HasPlayerWon())
         {
-            foreach (PlayerProperties properties in playerproporties)
+            foreach (PlayerProperties properties in playerProperties)
             {
                 if (properties.id == id)
                 {
@@ -111,7 +111,7 @@ public class Player : MonoBehaviour
 
     public void ChooseHole()
     {
-        WhiteBalllauncher.DisableAim();
+        whiteBallLauncher.DisableAim();
 
         foreach (Hole hole in holes)
         {
@@ -128,7 +128,7 @@ public class Player : MonoBehaviour
 
     public void HandleNextTurn()
     {
-        foreach (BallsUI ballsui in Balluis)
+        foreach (BallsUI ballsui in ballsUIs)
         {
             if (ballsui.player == id)
             {
@@ -165,7 +165,7 @@ public class Player : MonoBehaviour
                 return;
             }
 
-            foreach (BallsUI ballsui in Balluis)
+            foreach (BallsUI ballsui in ballsUIs)
             {
                 if (ballsui.player == id)
                 {
@@ -177,18 +177,18 @@ public class Player : MonoBehaviour
                 }
             }
 
-            if (!kindmenu.choseKind && localBallsUI.scoredBalls != 0)
+            if (!kindMenu.choseKind && localBallsUI.scoredBalls != 0)
             {
                 if (lastScoredBallCount == localBallsUI.scoredBalls || FindObjectOfType<Shredder>().whiteBallScored)
                 {
-                    kindmenu.GetComponent<PhotonView>().RPC("SetChoseKind_RPC", PhotonTargets.AllBuffered, true);
-                    kindmenu.GetComponent<PhotonView>().RPC("SetChoosing_RPC", PhotonTargets.AllBuffered, false);
-                    kindmenu.DisplayMessage();
+                    kindMenu.GetComponent<PhotonView>().RPC("SetChoseKind_RPC", PhotonTargets.AllBuffered, true);
+                    kindMenu.GetComponent<PhotonView>().RPC("SetChoosing_RPC", PhotonTargets.AllBuffered, false);
+                    kindMenu.DisplayMessage();
                 }
                 else if (localBallsUI.scoredBalls == ghostBallsUI.scoredBalls)
                 {
-                    kindmenu.GetComponent<PhotonView>().RPC("SetChoosing_RPC", PhotonTargets.AllBuffered, true);
-                    foreach (PlayerProperties properties in playerproporties)
+                    kindMenu.GetComponent<PhotonView>().RPC("SetChoosing_RPC", PhotonTargets.AllBuffered, true);
+                    foreach (PlayerProperties properties in playerProperties)
                     {
                         if (properties.id == id)
                         {
@@ -200,13 +200,13 @@ public class Player : MonoBehaviour
                 }
                 else
                 {
-                    kindmenu.GetComponent<PhotonView>().RPC("SetChoseKind_RPC", PhotonTargets.AllBuffered, true);
-                    kindmenu.GetComponent<PhotonView>().RPC("SetChoosing_RPC",PhotonTargets.AllBuffered, false);
-                    kindmenu.DisplayMessage();
+                    kindMenu.GetComponent<PhotonView>().RPC("SetChoseKind_RPC", PhotonTargets.AllBuffered, true);
+                    kindMenu.GetComponent<PhotonView>().RPC("SetChoosing_RPC",PhotonTargets.AllBuffered, false);
+                    kindMenu.DisplayMessage();
                 }
             }
 
-            if (kindmenu.choseKind || localBallsUI.scoredBalls == 0)
+            if (kindMenu.choseKind || localBallsUI.scoredBalls == 0)
             {
                 if (shredder.whiteBallScored)
                 {
@@ -231,7 +231,7 @@ public class Player : MonoBehaviour
     //cue logic: // 
     private void SetCue()
     {
-        cue.transform.position = WhiteBalllauncher.transform.position;
+        cue.transform.position = whiteBallLauncher.transform.position;
         initialPos = cue.GetComponentInChildren<SpriteRenderer>().gameObject.transform.localPosition;
     }
 
@@ -244,7 +244,7 @@ public class Player : MonoBehaviour
 
             float velocity = 0;
             velocity = maxVelocity * launchSlider.value;
-            WhiteBalllauncher.Launch(velocity);
+            whiteBallLauncher.Launch(velocity);
 
             cueSet = false;
             RemoveFreeBall();
@@ -269,7 +269,7 @@ public class Player : MonoBehaviour
     {
         BallKind kind = BallKind.solid;
 
-        foreach (BallsUI ballsui in Balluis)
+        foreach (BallsUI ballsui in ballsUIs)
         {
             if (ballsui != null && ballsui.player == id)
             {
@@ -346,7 +346,7 @@ public class Player : MonoBehaviour
     {
         if (GM.gameStarted && !FindObjectOfType<Shredder>().blackBallScored)
         {
-            foreach (BallsUI ballsui in Balluis)
+            foreach (BallsUI ballsui in ballsUIs)
             {
                 if (ballsui.scoredBalls == 7)
                 {

@@ -28,21 +28,21 @@ public class PlayerAI : MonoBehaviour
     private bool launched;
     private bool calculatingLaunch;
 
-    private TableAI tableai;
-    private WhiteBallLauncherAI BallLauncherai;
+    private TableAI table;
+    private WhiteBallLauncherAI whiteBallLauncher;
     private GameManagerAI GMAI;
     private BallAI whiteBall;
-    private BallsUIAI[] BalluiAI;
-    private PlayerAI[] Player;
+    private BallsUIAI[] ballsUIs;
+    private PlayerAI[] players;
 
     private void Start()
     {
-        Player = FindObjectsOfType<PlayerAI>();
-        BalluiAI = FindObjectsOfType<BallsUIAI>();
+        players = FindObjectsOfType<PlayerAI>();
+        ballsUIs = FindObjectsOfType<BallsUIAI>();
         whiteBall = FindObjectOfType<BallAI>();
         GMAI = FindObjectOfType<GameManagerAI>();
-        BallLauncherai = FindObjectOfType<WhiteBallLauncherAI>();
-        tableai = FindObjectOfType<TableAI>();
+        whiteBallLauncher = FindObjectOfType<WhiteBallLauncherAI>();
+        table = FindObjectOfType<TableAI>();
         cue = GameObject.FindGameObjectWithTag("Cue");
         launchSlider = GameObject.FindGameObjectWithTag("Launch Slider").GetComponent<Slider>();
         initialPos = cue.GetComponentInChildren<SpriteRenderer>().gameObject.transform.position;
@@ -61,7 +61,7 @@ public class PlayerAI : MonoBehaviour
     private void Update()
     {
         // Cue rotation and position:
-        if (tableai.allBallsAreStill && hasTurn)
+        if (table.allBallsAreStill && hasTurn)
         {
             if (isLocal)
             {
@@ -71,7 +71,7 @@ public class PlayerAI : MonoBehaviour
                     cueSet = true;
                 }
 
-                cueAngle = BallLauncherai.angle;
+                cueAngle = whiteBallLauncher.angle;
                 cue.transform.eulerAngles = new Vector3(0, -cueAngle, 0);
 
                 Vector3 offset = new Vector3(launchSlider.value, 0, 0);
@@ -104,7 +104,7 @@ public class PlayerAI : MonoBehaviour
 
     public void ChooseHole()
     {
-        BallLauncherai.DisableAim();
+        whiteBallLauncher.DisableAim();
 
         var holes = FindObjectsOfType<HoleAI>();
 
@@ -294,7 +294,7 @@ public class PlayerAI : MonoBehaviour
     {
         BallKind kind = BallKind.solid;
 
-        foreach (BallsUIAI ballsui in BalluiAI)
+        foreach (BallsUIAI ballsui in ballsUIs)
         {
             if (ballsui.player == id)
             {
@@ -325,7 +325,7 @@ public class PlayerAI : MonoBehaviour
     #region Winning // 
     public bool HasPlayerWon()
     {
-        foreach (BallsUIAI ballsui in BalluiAI)
+        foreach (BallsUIAI ballsui in ballsUIs)
         {
             if (ballsui.player == id && id == GMAI.playerHasTurn)
             {
@@ -339,7 +339,7 @@ public class PlayerAI : MonoBehaviour
                     }
                     else
                     {
-                        foreach (PlayerAI player in Player)
+                        foreach (PlayerAI player in players)
                         {
                             if (player.id != id)
                             {

@@ -3,7 +3,7 @@ using UnityEngine;
 public class TableAI : MonoBehaviour {
     public Material blueTable, greenTable, redTable;
     public bool allBallsAreStill = true;
-    WhiteBallLauncherAI WhiteBAllLauncherai;
+    WhiteBallLauncherAI whiteBallLauncher;
     PlayerAI[] Players;
     BallAI[] balls;
     GameManagerAI GMAI;
@@ -11,7 +11,7 @@ public class TableAI : MonoBehaviour {
     // Use this for initialization
     void Start () {
         this.Players = FindObjectsOfType<PlayerAI>();
-        this.WhiteBAllLauncherai = FindObjectOfType<WhiteBallLauncherAI>();
+        this.whiteBallLauncher = FindObjectOfType<WhiteBallLauncherAI>();
         this.balls = FindObjectsOfType<BallAI>();
         this.GMAI = FindObjectOfType<GameManagerAI>();
     }
@@ -72,14 +72,14 @@ public class TableAI : MonoBehaviour {
 
             if (LocalPlayerHasTurn())
             {
-                this.WhiteBAllLauncherai.EnableAim();
+                this.whiteBallLauncher.EnableAim();
             }
         }
     }
 
     private void OnMouseUp()
     {
-        this.WhiteBAllLauncherai.DisableAim();
+        this.whiteBallLauncher.DisableAim();
     }
 
     bool LocalPlayerHasTurn()
