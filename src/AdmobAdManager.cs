@@ -26,16 +26,14 @@ public class AdmobAdManager : MonoBehaviour
         }
         else
         {
-            SavedData.SaveAdCount((SavedData.GetAdCount()) + 1);
+            SavedData.SaveAdCount(SavedData.GetAdCount() + 1);
         }
     }
 
     public void LoadAd()
     {
 
-        string iOSID = "YOUR_ADMOB_INTERSTITIAL_AD_UNIT_ID";
-
-        string adUnitId = iOSID;
+        string adUnitId = "YOUR_ADMOB_INTERSTITIAL_AD_UNIT_ID";
 
         // Release the previous ad, then create an empty ad request.
         if (interstitial != null)

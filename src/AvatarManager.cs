@@ -30,8 +30,7 @@ public class AvatarManager : MonoBehaviour
 
     public Sprite GetAvatarByIndex(int index)
     {
-        Sprite avatar = avatars[index];
-        return avatar;
+        return avatars[index];
     }
 
     /// <summary>

@@ -242,8 +242,7 @@ public class Player : MonoBehaviour
             cue.GetComponentInChildren<SpriteRenderer>().gameObject.transform.localPosition = initialPos;
             cue.transform.position = new Vector3(0f, 100f, 0f);
 
-            float velocity = 0;
-            velocity = maxVelocity * launchSlider.value;
+            float velocity = maxVelocity * launchSlider.value;
             whiteBallLauncher.Launch(velocity);
 
             cueSet = false;

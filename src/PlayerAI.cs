@@ -166,8 +166,7 @@ public class PlayerAI : MonoBehaviour
             targetBall = myBalls[ranIndex];
         }
 
-        float velocity = 0;
-        velocity = maxVelocity * 0.875f;
+        float velocity = maxVelocity * 0.875f;
 
         Vector3 ballsDistance = targetBall.transform.position - whiteBall.transform.position;
         Vector3 dir = ballsDistance.normalized;
@@ -187,8 +186,7 @@ public class PlayerAI : MonoBehaviour
             cue.GetComponentInChildren<SpriteRenderer>().gameObject.transform.localPosition = initialPos;
             cue.transform.position = new Vector3(0f, 100f, 0f);
 
-            float velocity = 0;
-            velocity = maxVelocity * launchSlider.value;
+            float velocity = maxVelocity * launchSlider.value;
             FindObjectOfType<WhiteBallLauncherAI>().Launch(velocity);
 
             cueSet = false;
